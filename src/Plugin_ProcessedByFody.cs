@@ -1,0 +1,11 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Holds version strings for the Fody tool and the ReactiveUI package.
+/// </summary>
+class Plugin_ProcessedByFody
+{
+    internal const string FodyVersion = "6.6.4.0";
+    internal const string ReactiveUI = "18.4.22.6059";
+}
