@@ -59,19 +59,19 @@ namespace Plugin
                 .Enrich.WithProperty("SourceName", Consts.SourceName)
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = Consts.SentryDsn;
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 200;
-                    item.Environment = Consts.ReleaseType;
-                    item.Release = Consts.ReleaseVersion;
+                    options.Dsn = Consts.SentryDsn;
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = Sentry.StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 200;
+                    options.Environment = Consts.ReleaseType;
+                    options.Release = Consts.ReleaseVersion;
 
-                    item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
-                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                    options.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                    options.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
 
-                    AddIikoTags(item);
+                    AddIikoTags(options);
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
@@ -81,21 +81,21 @@ namespace Plugin
         /// Every tag is added even when the host returns null; the null-conditional calls then
         /// store a null value instead of throwing.
         /// </summary>
-        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
+        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal?.Name);
+            options.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal?.Name);
 
             var group = PluginContext.Operations.GetHostTerminalsGroup();
-            item.DefaultTags.Add("TerminalsGroupId", group?.Id.ToString());
-            item.DefaultTags.Add("TerminalsGroupName", group?.Name);
+            options.DefaultTags.Add("TerminalsGroupId", group?.Id.ToString());
+            options.DefaultTags.Add("TerminalsGroupName", group?.Name);
             
             var department = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", department?.Name);
-            item.DefaultTags.Add("DepartmentCode", department?.DepartmentCode);
-            item.DefaultTags.Add("CompanyName", department?.CompanyName);
-            item.DefaultTags.Add("DepartmentId", department?.DepartmentId.ToString());
+            options.DefaultTags.Add("RestaurantName", department?.Name);
+            options.DefaultTags.Add("DepartmentCode", department?.DepartmentCode);
+            options.DefaultTags.Add("CompanyName", department?.CompanyName);
+            options.DefaultTags.Add("DepartmentId", department?.DepartmentId.ToString());
         }
         
         /// <summary>
